@@ -1,0 +1,9 @@
+using UnityEngine;
+
+/// <summary>
+/// GameIsPaused is set by the tutorials and by GameManager when a level ends; tile and anti-quark
+/// input is ignored while it is true.
+/// </summary>
+public class PauseMenu : MonoBehaviour {
+    public static bool GameIsPaused;
+}

@@ -1,0 +1,7 @@
+using UnityEngine;
+
+/// <summary>
+/// QuarkOLD only declares a field of this type; it carries no behaviour.
+/// </summary>
+public class Score : MonoBehaviour {
+}
