@@ -53,14 +53,14 @@ public static class QuarkInitializer {
     }
 
     /// <summary>
-    /// Only the three tiles of the first match can be touched; TutorialLevel2 turns the other
-    /// colliders on later.
+    /// Only the three tiles of the first match and the electrons (which match nothing) can be
+    /// touched; TutorialLevel2 turns the other colliders on later.
     /// </summary>
     public static List<GameObject> InitializeTutorial2() {
         List<GameObject> quarks = FromLayout(tutorial2Layout);
         foreach (GameObject g in quarks) {
             Quark quark = g.GetComponent<Quark>();
-            if (!(quark.r == 3 && quark.q >= 1 && quark.q <= 3)) {
+            if (!(quark.r == 3 && quark.q >= 1 && quark.q <= 3) && quark.colorName != eColor.electron) {
                 g.GetComponent<Collider2D>().enabled = false;
             }
         }
