@@ -15,6 +15,9 @@ public static class Program {
             if (args[i] == "--seed" && i + 1 < args.Length && int.TryParse(args[i + 1], out int n)) {
                 seed = n;
                 i++;
+            } else if (args[i] == "--notch") {
+                // A phone whose notch takes the top 200 pixels of the screen.
+                Host.SetScreen(1080, 2400, new Rect(0, 0, 1080, 2200));
             } else {
                 words.Add(args[i]);
             }

@@ -1,0 +1,141 @@
+using System.Collections.Generic;
+using System.Linq;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+public class PrototypeRuleTests {
+    static Candy C(int q, int r) => CandyManager.cm.candyLists[q].candies[r].GetComponent<Candy>();
+
+    static GameObject[] Pair(Candy.Checks check) => check == null ? null : check.candies;
+
+    [Fact]
+    public void CandyNeighboursAndChecksStopAtTheEdgeAndMarkRgbTriangles() {
+        Fresh.Load("Candy Board", 1);
+        GameObject G(int q, int r) => C(q, r).gameObject;
+        Candy corner = C(0, 0);
+        Assert.Equal(new[] { null, G(1, 0), G(1, 1), G(0, 1), null, null }, corner.neighbors);
+        Assert.Equal(new[] { null, new[] { G(1, 0), G(1, 1) }, new[] { G(1, 1), G(0, 1) }, null, null, null }, corner.checksList.Select(Pair));
+        Candy oddCorner = C(5, 0);
+        Assert.Equal(new[] { null, null, null, G(5, 1), G(4, 0), null }, oddCorner.neighbors);
+        Assert.Equal(new[] { null, null, null, new[] { G(5, 1), G(4, 0) }, null, null }, oddCorner.checksList.Select(Pair));
+        // Everywhere: neighbours one tile step away, check i = neighbours i and i + 1 (null when either is off the board).
+        for (int i = 0; i < 36; i++) {
+            Candy c = C(i / 6, i % 6);
+            for (int n = 0; n < 6; n++) {
+                GameObject a = c.neighbors[n], b = c.neighbors[(n + 1) % 6];
+                if (a != null) {
+                    Assert.Equal(0.866, Vector2.Distance(a.transform.position, c.transform.position), 2);
+                }
+                Assert.Equal(a == null || b == null ? null : new[] { a, b }, Pair(c.checksList[n]));
+            }
+        }
+        Assert.Equal(6, C(2, 2).neighbors.Distinct().Count(g => g != null));
+
+        for (int i = 0; i < 36; i++) {
+            C(i / 6, i % 6).colorName = "electron";
+        }
+        C(2, 2).colorName = "red";
+        C(3, 2).colorName = "green";
+        C(3, 3).colorName = "blue";
+        Assert.False(C(0, 5).CheckNeigbors());
+        Assert.True(C(2, 2).CheckNeigbors());
+        IEnumerable<(int, int)> marked = Enumerable.Range(0, 36).Where(i => CandyManager.cm.refillList[i / 6].candies[i % 6] != null).Select(i => (i / 6, i % 6));
+        Assert.Equal(new[] { (2, 2), (3, 2), (3, 3) }, marked);
+
+        RuleManager rm = RuleManager.rm;
+        Assert.True(rm.CheckAll(G(3, 3), G(2, 2), G(3, 2)));
+        Assert.False(rm.CheckAll(G(2, 2), G(2, 2), G(3, 3)));
+        Assert.False(rm.CheckAll(G(2, 2), G(3, 2), G(0, 0)));
+        RuleKit.NoException();
+    }
+
+    [Fact]
+    public void MatchAndRefillShiftsAColumnOncePerMarkAndScoresEachTile() {
+        Fresh.Load("Candy Board", 2);
+        CandyManager cm = CandyManager.cm;
+        // Spin tags each tile's contents in column 2 (rows 0..5 -> 1..6); swap carries it down.
+        for (int r = 0; r < 6; r++) {
+            C(2, r).spin = r + 1;
+        }
+        List<string> colors = Enumerable.Range(0, 6).Select(r => C(2, r).colorName).ToList();
+        List<Color> tints = Enumerable.Range(0, 6).Select(r => C(2, r).GetComponent<SpriteRenderer>().color).ToList();
+        List<string> column3 = Enumerable.Range(0, 6).Select(r => C(3, r).colorName).ToList();
+        cm.refillList[2].candies[1] = C(2, 1).gameObject;
+        cm.refillList[2].candies[3] = C(2, 3).gameObject;
+        cm.matchAndRefill();
+
+        Assert.Equal(new[] { 0f, 0f, 1f, 3f, 5f, 6f }, Enumerable.Range(0, 6).Select(r => C(2, r).spin));
+        Assert.Equal(new[] { colors[0], colors[2], colors[4], colors[5] }, Enumerable.Range(2, 4).Select(r => C(2, r).colorName));
+        Assert.Equal(new[] { tints[0], tints[2], tints[4], tints[5] }, Enumerable.Range(2, 4).Select(r => C(2, r).GetComponent<SpriteRenderer>().color));
+        Assert.All(new[] { C(2, 0), C(2, 1) }, c => Assert.Contains(c.colorName, new[] { "blue", "electron", "green", "red" }));
+        Assert.Equal("", C(2, 0).flavor);
+        Assert.Equal(column3, Enumerable.Range(0, 6).Select(r => C(3, r).colorName));
+        Assert.Equal("Shrink", C(2, 3).GetComponent<Animator>().lastTrigger);
+        Assert.Equal("Idle", C(2, 0).GetComponent<Animator>().lastTrigger);
+        Assert.All(cm.refillList, l => Assert.All(l.candies, Assert.Null));
+        Assert.Equal(2000, GameManager.gm.score);
+        RuleKit.NoException();
+    }
+
+    static NewQuark N(int q, int r) => Game.Tile(q, r).GetComponent<NewQuark>();
+
+    static void Click(params (int q, int r)[] cells) {
+        foreach ((int q, int r) in cells) {
+            Game.Run("click " + q + " " + r);
+        }
+    }
+
+    [Fact]
+    public void TheClickBoardRemovesOnlyRgbTriplesAndFallsColumnByColumn() {
+        Fresh.Load("New Quark Board", 1);
+        NewQuarkManager nqm = NewQuarkManager.qm;
+        Dictionary<(int, int), GameObject> before = Enumerable.Range(0, 36).ToDictionary(i => (i / 6, i % 6), i => Game.Tile(i / 6, i % 6));
+        N(0, 0).colorName = "red";
+        N(0, 1).colorName = "red";
+        N(0, 2).colorName = "blue";
+        Click((0, 0), (0, 1), (0, 2));
+        Assert.All(nqm.toCheck, Assert.Null);
+        Assert.Equal(0, GameManager.gm.score);
+        Assert.All(before, kv => Assert.Same(kv.Value, Game.Tile(kv.Key.Item1, kv.Key.Item2)));
+
+        // Two tiles apart in column 2 and one in column 4; the board has no adjacency rule.
+        N(2, 1).colorName = "red";
+        N(2, 4).colorName = "green";
+        N(4, 0).colorName = "blue";
+        Click((2, 1), (2, 4), (4, 0));
+        Assert.Equal(3000, GameManager.gm.score);
+        Assert.Equal(new[] { before[(2, 0)], before[(2, 2)], before[(2, 3)], before[(2, 5)] }, Enumerable.Range(2, 4).Select(r => Game.Tile(2, r)));
+        Assert.DoesNotContain(Game.Tile(2, 0), before.Values);
+        Assert.DoesNotContain(Game.Tile(2, 1), before.Values);
+        Assert.DoesNotContain(Game.Tile(4, 0), before.Values);
+        Assert.Equal(Enumerable.Range(1, 5).Select(r => before[(4, r)]), Enumerable.Range(1, 5).Select(r => Game.Tile(4, r)));
+        Assert.Equal(36, nqm.quarks.Select(g => g.GetComponent<NewQuark>()).Select(x => (x.q, x.r)).Where(c => c.q >= 0 && c.q < 6 && c.r >= 0 && c.r < 6).Distinct().Count());
+        Assert.All(nqm.quarks.Select(g => g.GetComponent<NewQuark>()), x => Assert.Equal((x.q % 2 == 0 ? -x.r : -x.r + 0.5f) * 0.866f, x.transform.position.y, 3));
+
+        // An electron is removed and replaced but scores nothing.
+        GameObject electron = nqm.quarks.First(g => g.GetComponent<NewQuark>().colorName != "red");
+        electron.GetComponent<NewQuark>().colorName = "electron";
+        nqm.quarksToEmpty.Add(electron);
+        Game.Settle();
+        Assert.Equal(3000, GameManager.gm.score);
+        Assert.True(electron == null);
+        Assert.Equal(36, nqm.quarks.Count);
+        RuleKit.NoException();
+    }
+
+    [Fact]
+    public void TextScrollTypesOneCharacterAFrame() {
+        Fresh.Load("Candy Board", 1);
+        Text text = GameManager.gm.scoreText;
+        text.text = "Quark";
+        GameManager.gm.StartCoroutine(TextScroll.ScrollText(text, text.text));
+        List<string> seen = new List<string> { text.text };
+        for (int i = 0; i < 5; i++) {
+            Host.Frame();
+            seen.Add(text.text);
+        }
+        Assert.Equal(new[] { "Q", "Qu", "Qua", "Quar", "Quark", "Quark" }, seen);
+        Assert.Equal(0, Host.CoroutineCount);
+    }
+}
