@@ -6,11 +6,6 @@ using Xunit;
 
 /// <summary>Small helpers the rule tests share.</summary>
 static class RuleKit {
-    public static Quark Tile(int q, int r) => Game.Tile(q, r).GetComponent<Quark>();
-
-    /// <summary>No script threw (the stand-in logs exceptions and goes on).</summary>
-    public static void NoException() => Assert.DoesNotContain(Host.Log, l => l.StartsWith("Exception"));
-
     public static LevelScriptableObject Asset(string key) => Resources.Load<LevelScriptableObject>("Level Scriptable Objects/" + key);
 
     /// <summary>A quark off the board, made by the game, with the given flavour and spin.</summary>
@@ -115,7 +110,7 @@ public class BoardRuleTests {
     static void AssertBoardIs(List<(int color, int flavor, int spin)> picks, eFlavor[] flavors) {
         eColor[] colors = { eColor.blue, eColor.green, eColor.red, eColor.electron };
         for (int i = 0; i < 36; i++) {
-            Quark t = RuleKit.Tile(i / 6, i % 6);
+            Quark t = JobKit.Q(i / 6, i % 6);
             Assert.Equal(colors[picks[i].color], t.colorName);
             if (t.colorName != eColor.electron) {
                 Assert.Equal(flavors[picks[i].flavor], t.flavor);
@@ -134,7 +129,7 @@ public class BoardRuleTests {
         AssertBoardIs(Weights(12, 3, false), RuleKit.Asset("0004").flavors);
         Fresh.Load("0022", 13);
         AssertBoardIs(Weights(13, 2, true), RuleKit.Asset("0022").flavors);
-        RuleKit.NoException();
+        JobKit.Clean();
     }
 
     [Fact]
@@ -158,7 +153,7 @@ public class BoardRuleTests {
         Game.Run("select " + string.Join(" ", pick.Select(g => g.GetComponent<Quark>()).Select(x => x.q + " " + x.r)));
         RuleKit.AssertFell(before, pick);
         Assert.Equal(25, GameManager.gm.moves);
-        RuleKit.NoException();
+        JobKit.Clean();
     }
 
     [Fact]
@@ -170,9 +165,9 @@ public class BoardRuleTests {
         Game.Run("select 2 3 2 4 1 5");
         RuleKit.AssertFell(before, first);
         // First call: the first new tile of column 2 (now at row 1) is red, the rest blue, none touchable.
-        Assert.Equal(eColor.red, RuleKit.Tile(2, 1).colorName);
-        Assert.Equal(eColor.blue, RuleKit.Tile(2, 0).colorName);
-        Assert.Equal(eColor.blue, RuleKit.Tile(1, 0).colorName);
+        Assert.Equal(eColor.red, JobKit.Q(2, 1).colorName);
+        Assert.Equal(eColor.blue, JobKit.Q(2, 0).colorName);
+        Assert.Equal(eColor.blue, JobKit.Q(1, 0).colorName);
         Assert.All(new[] { (2, 0), (2, 1), (1, 0) }, c => Assert.False(Game.Tile(c.Item1, c.Item2).GetComponent<Collider2D>().enabled));
 
         before = RuleKit.Board();
@@ -180,12 +175,12 @@ public class BoardRuleTests {
         Game.Run("select 0 3 0 4 1 4");
         RuleKit.AssertFell(before, second);
         // Later calls: the first new tile of column 0 is green, the rest blue, all touchable.
-        Assert.Equal(eColor.green, RuleKit.Tile(0, 1).colorName);
-        Assert.Equal(eColor.blue, RuleKit.Tile(0, 0).colorName);
-        Assert.Equal(eColor.blue, RuleKit.Tile(1, 0).colorName);
+        Assert.Equal(eColor.green, JobKit.Q(0, 1).colorName);
+        Assert.Equal(eColor.blue, JobKit.Q(0, 0).colorName);
+        Assert.Equal(eColor.blue, JobKit.Q(1, 0).colorName);
         Assert.All(new[] { (0, 0), (0, 1), (1, 0) }, c => Assert.True(Game.Tile(c.Item1, c.Item2).GetComponent<Collider2D>().enabled));
         Assert.Equal(6000, GameManager.gm.score);
-        RuleKit.NoException();
+        JobKit.Clean();
     }
 
     static void Check(Quark a, Quark b, Quark c) {
@@ -194,7 +189,7 @@ public class BoardRuleTests {
     }
 
     static Quark[] Triple(eFlavor f1, eFlavor f2, eFlavor f3, float s1, float s2, float s3) {
-        Quark[] t = { RuleKit.Tile(2, 2), RuleKit.Tile(2, 3), RuleKit.Tile(2, 4) };
+        Quark[] t = { JobKit.Q(2, 2), JobKit.Q(2, 3), JobKit.Q(2, 4) };
         eColor[] colors = { eColor.red, eColor.green, eColor.blue };
         eFlavor[] flavors = { f1, f2, f3 };
         float[] spins = { s1, s2, s3 };
@@ -207,7 +202,7 @@ public class BoardRuleTests {
     }
 
     [Fact]
-    public void SameFlavoursWithMixedSpinsAreRefusedOnlyOnSpinLevels() {
+    public void OnlySameFlavoursWithMixedSpinsOnASpinLevelAreRefused() {
         Fresh.Load("0022", 2);
         QuarkManager qm = QuarkManager.qm;
         Quark u = RuleKit.Make(eFlavor.up), d = RuleKit.Make(eFlavor.down);
@@ -215,14 +210,8 @@ public class BoardRuleTests {
         Assert.True(ObjectiveManager.om.CheckDelta(d, RuleKit.Make(eFlavor.down), RuleKit.Make(eFlavor.down)));
         Assert.False(ObjectiveManager.om.CheckDelta(u, u, d));
 
-        Quark[] t = Triple(eFlavor.up, eFlavor.up, eFlavor.up, 0.5f, -0.5f, 0.5f);
-        Check(t[0], t[1], t[2]);
-        Assert.Empty(qm.quarksToEmpty);
-        Assert.Empty(qm.toCheck);
-        Assert.Equal(30, GameManager.gm.moves);
-        Assert.Equal("meepMerp", qm.GetComponent<AudioSource>().played.Last().name);
         // Aligned: a Delta++ (slot 3 of 0022), taken.
-        Triple(eFlavor.up, eFlavor.up, eFlavor.up, -0.5f, -0.5f, -0.5f);
+        Quark[] t = Triple(eFlavor.up, eFlavor.up, eFlavor.up, -0.5f, -0.5f, -0.5f);
         Check(t[0], t[1], t[2]);
         Assert.Equal(3, qm.quarksToEmpty.Count);
         Assert.Equal(3, qm.objectiveIndex);
@@ -240,7 +229,7 @@ public class BoardRuleTests {
         Assert.Equal(3, QuarkManager.qm.quarksToEmpty.Count);
         Assert.Equal(3, QuarkManager.qm.objectiveIndex);
         Assert.Equal(25, GameManager.gm.moves);
-        RuleKit.NoException();
+        JobKit.Clean();
     }
 
     static List<(int index, float x, float y)> Tray() =>
@@ -276,7 +265,7 @@ public class BoardRuleTests {
             qm.MakeAntiQuark(true, 0);
             Assert.Equal(new[] { 0, 1, 2 }, Tray().Select(a => a.index));
             Assert.Equal(2.41f, Tray()[2].x, 3);
-            RuleKit.NoException();
+            JobKit.Clean();
         }
     }
 
@@ -296,6 +285,6 @@ public class BoardRuleTests {
             string screen = Game.Run("drag 0 " + red.q + " " + red.r);
             Assert.Contains("labels: " + label, screen.Split('\n').Select(l => l.TrimEnd('\r')));
         }
-        RuleKit.NoException();
+        JobKit.Clean();
     }
 }

@@ -4,7 +4,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// Small reads and commands the job tests share: play's commands, objects found in the scene, the board.
+/// Small reads and commands the tests share: play's commands, objects found in the scene, the board.
 /// </summary>
 static class JobKit {
     /// <summary>Runs play commands; each must be carried out (the screen comes back, not a message) and no

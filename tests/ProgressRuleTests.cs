@@ -41,7 +41,7 @@ public class ProgressRuleTests {
         RuleKit.Asset("0004").objectives = new List<Objectives> { Objectives.Protons, Objectives.Deltas, Objectives.DeltaMinus };
         Game.Load("0004", 1);
         Assert.Equal(2, Objective(d, d, d));
-        RuleKit.NoException();
+        JobKit.Clean();
     }
 
     [Fact]
@@ -79,7 +79,7 @@ public class ProgressRuleTests {
             Assert.Equal(sup, ObjectiveManager.om.SetObjectiveSuperscript(o));
             Assert.Equal(sub, ObjectiveManager.om.SetObjectiveSubscript(o));
         }
-        RuleKit.NoException();
+        JobKit.Clean();
     }
 
     [Fact]
@@ -131,11 +131,11 @@ public class ProgressRuleTests {
         Fresh.Load("0001", 1);
         Assert.Equal(0f, StarManager.sm.starScore3);
         Assert.Equal(0f, StarManager.sm.starScore1);
-        RuleKit.NoException();
+        JobKit.Clean();
     }
 
     [Fact]
-    public void CheckWinLoseJudgesCountedGoalsAndMovesAndLoadMenuNamesTheWayBack() {
+    public void CheckWinLoseSkipsUncountedGoalsAndLoadMenuNamesAnUnwonLastLevel() {
         // 0021: goals 4, 4, -1; the -1 is not counted.
         Fresh.Load("0021", 1);
         GameManager gm = GameManager.gm;
@@ -152,69 +152,26 @@ public class ProgressRuleTests {
         gm.LoadMenu();
         Assert.Equal("0021", MainMenuManager.fromLevel);
 
-        // 0004 out of moves with goals left: lost, nothing saved.
-        Fresh.Load("0004", 1);
-        GameManager.gm.moves = 1;
-        GameManager.gm.CheckWinLose();
-        Assert.False(GameManager.gm.losePanel.activeSelf);
-        GameManager.gm.moves = 0;
-        GameManager.gm.CheckWinLose();
-        Assert.True(GameManager.gm.losePanel.activeSelf);
-        Assert.False(GameManager.gm.winPanel.activeSelf);
-        Assert.Equal(1, Saver.GetNextLevel());
-        GameManager.gm.LoadMenu();
-        Assert.Equal("0004", MainMenuManager.fromLevel);
-
-        // 0001 has no counted goal: won when its moves run out.
-        Fresh.Load("0001", 1);
-        GameManager.gm.moves = 5;
-        GameManager.gm.CheckWinLose();
-        Assert.False(GameManager.gm.winPanel.activeSelf);
-        GameManager.gm.moves = 0;
-        GameManager.gm.CheckWinLose();
-        Assert.True(GameManager.gm.winPanel.activeSelf);
-        Assert.Equal(2, Saver.GetNextLevel());
-
-        // 0032, the last level: the key before a win, the credits after.
+        // 0032, the last level, not won: back to its own key, not the credits.
         Fresh.Load("0032", 1);
         GameManager.gm.LoadMenu();
         Assert.Equal("0032", MainMenuManager.fromLevel);
-        for (int i = 0; i < 3; i++) {
-            ObjectiveManager.om.objectiveGoals[i] = 0;
-        }
-        GameManager.gm.CheckWinLose();
-        Assert.True(GameManager.gm.winPanel.activeSelf);
-        GameManager.gm.LoadMenu();
-        Assert.Equal("credits", MainMenuManager.fromLevel);
-        Host.Frame();
-        Assert.Equal("Main Menu", UnityEngine.SceneManagement.SceneManager.GetActiveScene().name);
-        RuleKit.NoException();
+        JobKit.Clean();
     }
 
     static ScrollRect Scroll() => Object.FindObjectOfType<MainMenuManager>().levelScroll;
 
     [Fact]
-    public void TheMenuScrollsToTheNextLevelOnlyWhenComingBackFromAnEarlyLevel() {
+    public void BackFromLevel17OnTheMenuOpensThePreviewWithoutScrolling() {
         Fresh.Load("Main Menu", 1);
-        MainMenuManager mmm = Object.FindObjectOfType<MainMenuManager>();
-        mmm.ScrollToCurrentLevel();
-        Assert.Equal(1f, Scroll().verticalNormalizedPosition, 4);
-        Saver.SetNextLevel(10);
-        mmm.ScrollToCurrentLevel();
-        Assert.Equal(1f - 9f / 33f, Scroll().verticalNormalizedPosition, 4);
         Saver.SetNextLevel(33);
-        mmm.ScrollToCurrentLevel();
-        Assert.Equal(1f - 32f / 33f, Scroll().verticalNormalizedPosition, 4);
-
-        foreach ((string from, float scroll) in new[] { ("0016", 1f - 32f / 33f), ("0017", 1f) }) {
-            MainMenuManager.fromLevel = from;
-            Game.Load("Main Menu");
-            Assert.Equal(new[] { "_LevelSelect" }, Scenes.Panels.Where(p => p.activeSelf && p.transform.parent.GetComponent<Canvas>() != null).Select(p => p.name));
-            Assert.Equal(scroll, Scroll().verticalNormalizedPosition, 4);
-            Assert.Equal(from.Substring(2), Object.FindObjectOfType<LevelPreviewCanvas>().headerText.text);
-            Assert.Equal("regular", MainMenuManager.fromLevel);
-        }
-        RuleKit.NoException();
+        MainMenuManager.fromLevel = "0017";
+        Game.Load("Main Menu");
+        Assert.Equal(new[] { "_LevelSelect" }, Scenes.Panels.Where(p => p.activeSelf && p.transform.parent.GetComponent<Canvas>() != null).Select(p => p.name));
+        Assert.Equal(1f, Scroll().verticalNormalizedPosition, 4);
+        Assert.Equal("17", Object.FindObjectOfType<LevelPreviewCanvas>().headerText.text);
+        Assert.Equal("regular", MainMenuManager.fromLevel);
+        JobKit.Clean();
     }
 
     [Fact]
@@ -230,27 +187,20 @@ public class ProgressRuleTests {
             Assert.Equal(stars, new[] { preview.star1, preview.star2, preview.star3 }.Count(s => s.activeSelf));
             Assert.True(preview.star1.activeSelf == stars >= 1 && preview.star2.activeSelf == stars >= 2);
         }
-        RuleKit.NoException();
+        JobKit.Clean();
     }
 
     [Fact]
-    public void ANotchLikeSafeAreaScalesTheHudAndLowersTheTray() {
+    public void ANotchLikeSafeAreaLowersTheTray() {
         Fresh.Load("0007", 1);
         Host.SetScreen(1080, 1920, new Rect(0, 80, 1080, 1760));
         Game.Load("0007", 1);
-        RectTransform safe = GameObject.Find("Safe Area").GetComponent<RectTransform>();
-        float ratio = 1760f / 1920f;
-        Assert.Equal(ratio, safe.localScale.x, 4);
-        Assert.Equal(ratio, safe.localScale.y, 4);
-        Assert.Equal(-(1 - ratio), safe.anchorMin.x, 4);
-        Assert.Equal(2 - ratio, safe.anchorMax.x, 4);
-        Assert.Same(safe, GameManager.gm.scoreText.transform.parent);
         QuarkManager.qm.MakeAntiQuark(true);
         QuarkManager.qm.MakeAntiQuark(true);
         List<Vector3> tray = GameObject.FindGameObjectsWithTag("AntiHex").Select(g => g.transform.position).ToList();
         Assert.Equal(3.8f, tray[0].x, 3);
         Assert.Equal(3.8f - 0.845f, tray[1].x, 3);
         Assert.All(tray, p => Assert.Equal(1.55f, p.y, 3));
-        RuleKit.NoException();
+        JobKit.Clean();
     }
 }

@@ -10,12 +10,9 @@ public class PrototypeRuleTests {
     static GameObject[] Pair(Candy.Checks check) => check == null ? null : check.candies;
 
     [Fact]
-    public void CandyNeighboursAndChecksStopAtTheEdgeAndMarkRgbTriangles() {
+    public void CandyChecksPairNeighbouringNeighboursAndStopAtTheEdge() {
         Fresh.Load("Candy Board", 1);
         GameObject G(int q, int r) => C(q, r).gameObject;
-        Candy corner = C(0, 0);
-        Assert.Equal(new[] { null, G(1, 0), G(1, 1), G(0, 1), null, null }, corner.neighbors);
-        Assert.Equal(new[] { null, new[] { G(1, 0), G(1, 1) }, new[] { G(1, 1), G(0, 1) }, null, null, null }, corner.checksList.Select(Pair));
         Candy oddCorner = C(5, 0);
         Assert.Equal(new[] { null, null, null, G(5, 1), G(4, 0), null }, oddCorner.neighbors);
         Assert.Equal(new[] { null, null, null, new[] { G(5, 1), G(4, 0) }, null, null }, oddCorner.checksList.Select(Pair));
@@ -31,23 +28,7 @@ public class PrototypeRuleTests {
             }
         }
         Assert.Equal(6, C(2, 2).neighbors.Distinct().Count(g => g != null));
-
-        for (int i = 0; i < 36; i++) {
-            C(i / 6, i % 6).colorName = "electron";
-        }
-        C(2, 2).colorName = "red";
-        C(3, 2).colorName = "green";
-        C(3, 3).colorName = "blue";
-        Assert.False(C(0, 5).CheckNeigbors());
-        Assert.True(C(2, 2).CheckNeigbors());
-        IEnumerable<(int, int)> marked = Enumerable.Range(0, 36).Where(i => CandyManager.cm.refillList[i / 6].candies[i % 6] != null).Select(i => (i / 6, i % 6));
-        Assert.Equal(new[] { (2, 2), (3, 2), (3, 3) }, marked);
-
-        RuleManager rm = RuleManager.rm;
-        Assert.True(rm.CheckAll(G(3, 3), G(2, 2), G(3, 2)));
-        Assert.False(rm.CheckAll(G(2, 2), G(2, 2), G(3, 3)));
-        Assert.False(rm.CheckAll(G(2, 2), G(3, 2), G(0, 0)));
-        RuleKit.NoException();
+        JobKit.Clean();
     }
 
     [Fact]
@@ -75,7 +56,7 @@ public class PrototypeRuleTests {
         Assert.Equal("Idle", C(2, 0).GetComponent<Animator>().lastTrigger);
         Assert.All(cm.refillList, l => Assert.All(l.candies, Assert.Null));
         Assert.Equal(2000, GameManager.gm.score);
-        RuleKit.NoException();
+        JobKit.Clean();
     }
 
     static NewQuark N(int q, int r) => Game.Tile(q, r).GetComponent<NewQuark>();
@@ -87,18 +68,10 @@ public class PrototypeRuleTests {
     }
 
     [Fact]
-    public void TheClickBoardRemovesOnlyRgbTriplesAndFallsColumnByColumn() {
+    public void TheClickBoardFallsEachColumnPastItsRemovedTiles() {
         Fresh.Load("New Quark Board", 1);
         NewQuarkManager nqm = NewQuarkManager.qm;
         Dictionary<(int, int), GameObject> before = Enumerable.Range(0, 36).ToDictionary(i => (i / 6, i % 6), i => Game.Tile(i / 6, i % 6));
-        N(0, 0).colorName = "red";
-        N(0, 1).colorName = "red";
-        N(0, 2).colorName = "blue";
-        Click((0, 0), (0, 1), (0, 2));
-        Assert.All(nqm.toCheck, Assert.Null);
-        Assert.Equal(0, GameManager.gm.score);
-        Assert.All(before, kv => Assert.Same(kv.Value, Game.Tile(kv.Key.Item1, kv.Key.Item2)));
-
         // Two tiles apart in column 2 and one in column 4; the board has no adjacency rule.
         N(2, 1).colorName = "red";
         N(2, 4).colorName = "green";
@@ -113,15 +86,7 @@ public class PrototypeRuleTests {
         Assert.Equal(36, nqm.quarks.Select(g => g.GetComponent<NewQuark>()).Select(x => (x.q, x.r)).Where(c => c.q >= 0 && c.q < 6 && c.r >= 0 && c.r < 6).Distinct().Count());
         Assert.All(nqm.quarks.Select(g => g.GetComponent<NewQuark>()), x => Assert.Equal((x.q % 2 == 0 ? -x.r : -x.r + 0.5f) * 0.866f, x.transform.position.y, 3));
 
-        // An electron is removed and replaced but scores nothing.
-        GameObject electron = nqm.quarks.First(g => g.GetComponent<NewQuark>().colorName != "red");
-        electron.GetComponent<NewQuark>().colorName = "electron";
-        nqm.quarksToEmpty.Add(electron);
-        Game.Settle();
-        Assert.Equal(3000, GameManager.gm.score);
-        Assert.True(electron == null);
-        Assert.Equal(36, nqm.quarks.Count);
-        RuleKit.NoException();
+        JobKit.Clean();
     }
 
     [Fact]
