@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using UnityEngine;
 
 /// <summary>
@@ -9,6 +10,8 @@ using UnityEngine;
 public static class Program {
 
     public static int Main(string[] args) {
+        // The scripts match spins as text ("0.5"), written with the invariant culture as in the engine.
+        CultureInfo.CurrentCulture = CultureInfo.InvariantCulture;
         List<string> words = new List<string>();
         int? seed = null;
         for (int i = 0; i < args.Length; i++) {
