@@ -7,9 +7,8 @@ namespace UnityEngine
     /// <summary>Every 2D collider is a circle here.</summary>
     public class Collider2D : Behaviour
     {
-        public Vector2 offset;
         internal virtual float LocalRadius => 0f;
-        internal Vector2 Center => (Vector2)transform.position + offset;
+        internal Vector2 Center => (Vector2)transform.position;
         internal float WorldRadius
         {
             get { var s = transform.lossyScale; return LocalRadius * Mathf.Max(Mathf.Abs(s.x), Mathf.Abs(s.y)); }

@@ -33,7 +33,6 @@ namespace UnityEngine
             if (value && inScene && !Host.building && activeInHierarchy) Host.AwakeTree(this);
         }
 
-        public bool CompareTag(string tag) => this.tag == tag;
 
         public T GetComponent<T>()
         {

@@ -15,7 +15,7 @@ namespace UnityEngine
         public static Action<string> SceneBuilder;
         /// <summary>Time.deltaTime of each frame; also Time.fixedDeltaTime (one FixedUpdate a frame).</summary>
         public static float FrameTime = 0.02f;
-        /// <summary>Debug.Log / LogWarning / LogError lines, and exceptions thrown by scripts.</summary>
+        /// <summary>Debug.Log / LogError lines, and exceptions thrown by scripts.</summary>
         public static readonly List<string> Log = new List<string>();
 
         internal static readonly List<GameObject> scene = new List<GameObject>();
@@ -355,7 +355,6 @@ namespace UnityEngine
     public static class Debug
     {
         public static void Log(object message) => Host.Log.Add(message?.ToString() ?? "Null");
-        public static void LogWarning(object message) => Log(message);
         public static void LogError(object message) => Log(message);
     }
 
