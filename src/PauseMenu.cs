@@ -1,7 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// GameIsPaused is set by the tutorials and by GameManager when a level ends; tile and anti-quark
+/// GameIsPaused is set by the tutorials while they talk; tile and anti-quark
 /// input is ignored while it is true.
 /// </summary>
 public class PauseMenu : MonoBehaviour {
