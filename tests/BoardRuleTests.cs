@@ -33,12 +33,9 @@ static class RuleKit {
                 } else {
                     Assert.Same(kept[r - fresh], now);
                 }
-                Assert.Equal((q % 2 == 0 ? -r : -r + 0.5f) * 0.866f, now.transform.position.y, 3);
             }
         }
-        List<Quark> all = QuarkManager.qm.quarks.Select(g => g.GetComponent<Quark>()).ToList();
-        Assert.Equal(36, all.Count);
-        Assert.Equal(36, all.Select(x => (x.q, x.r)).Where(c => c.q >= 0 && c.q < 6 && c.r >= 0 && c.r < 6).Distinct().Count());
+        JobKit.FullBoard();
     }
 }
 

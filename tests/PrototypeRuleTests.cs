@@ -83,8 +83,7 @@ public class PrototypeRuleTests {
         Assert.DoesNotContain(Game.Tile(2, 1), before.Values);
         Assert.DoesNotContain(Game.Tile(4, 0), before.Values);
         Assert.Equal(Enumerable.Range(1, 5).Select(r => before[(4, r)]), Enumerable.Range(1, 5).Select(r => Game.Tile(4, r)));
-        Assert.Equal(36, nqm.quarks.Select(g => g.GetComponent<NewQuark>()).Select(x => (x.q, x.r)).Where(c => c.q >= 0 && c.q < 6 && c.r >= 0 && c.r < 6).Distinct().Count());
-        Assert.All(nqm.quarks.Select(g => g.GetComponent<NewQuark>()), x => Assert.Equal((x.q % 2 == 0 ? -x.r : -x.r + 0.5f) * 0.866f, x.transform.position.y, 3));
+        JobKit.FullBoard(nqm.quarks.Select(g => (g, g.GetComponent<NewQuark>().q, g.GetComponent<NewQuark>().r)).ToList());
 
         JobKit.Clean();
     }
