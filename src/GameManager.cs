@@ -60,17 +60,15 @@ public class GameManager : MonoBehaviour {
     }
 
     /// <summary>
-    /// Won when every counted goal is met. When the moves run out first, a level with counted goals
-    /// is lost and one without is won. A win saves the stars and unlocks the next level; either end
-    /// shows its panel.
+    /// Won when every goal is met (a -1 goal from the start); else lost when the moves run out. A
+    /// win saves the stars and unlocks the next level; either end shows its panel.
     /// </summary>
     public void CheckWinLose() {
         if (levelData == null) {
             return;
         }
 
-        bool counted = ObjectiveManager.om.HasCountedGoals();
-        if ((counted && ObjectiveManager.om.CountedGoalsMet()) || (!counted && moves <= 0)) {
+        if (ObjectiveManager.om.CountedGoalsMet()) {
             won = true;
             Saver.SetStarsForLevel(SceneManager.GetActiveScene().name, StarManager.sm.GetStars(score));
             Saver.SetNextLevel(level + 1);

@@ -17,7 +17,7 @@ public class ObjectiveManager : MonoBehaviour {
     public int[] objectiveScores = new int[3];
 
     /// <summary>
-    /// Remaining count per slot; -1 marks a goal that is not counted.
+    /// Remaining count per slot; -1 marks a goal the level does not ask for.
     /// </summary>
     [HideInInspector]
     public List<int> objectiveGoals;
@@ -144,14 +144,7 @@ public class ObjectiveManager : MonoBehaviour {
     }
 
     /// <summary>
-    /// Whether the level has any goal that counts (not -1).
-    /// </summary>
-    public bool HasCountedGoals() {
-        return objectiveGoals.Any(goal => goal != -1);
-    }
-
-    /// <summary>
-    /// Whether every counted goal is down to 0.
+    /// Whether every goal is met: at 0 or below, so a -1 goal is met from the start.
     /// </summary>
     public bool CountedGoalsMet() {
         return objectiveGoals.All(goal => goal <= 0);

@@ -175,12 +175,13 @@ public class LevelJobTests {
     }
 
     [Fact]
-    public void Job14_LastMoveWinsOrLosesAndMetGoalsWinWithStars() {
+    public void Job14_MetGoalsWinWithStarsAndRunningOutOfMovesLoses() {
         (bool, bool) Shown() => (Panel("Win Panel").activeSelf, Panel("Lose Panel").activeSelf);
+        // 0001's goals are all -1: met from the start, so its first baryon wins with 199 moves left.
         Fresh.Load("0001");
-        Gm.moves = 1;
         Do("select 2 3 2 4 2 5");
-        Assert.Equal(((true, false), 2), (Shown(), Saver.GetNextLevel()));
+        Assert.Equal(((true, false), 199), (Shown(), Gm.moves));
+        Assert.True(Saver.IsLevelUnlocked("0002"));
 
         Game.Load("0004", 1);
         Gm.moves = 1;

@@ -135,8 +135,8 @@ public class ProgressRuleTests {
     }
 
     [Fact]
-    public void CheckWinLoseSkipsUncountedGoalsAndLoadMenuNamesAnUnwonLastLevel() {
-        // 0021: goals 4, 4, -1; the -1 is not counted.
+    public void CheckWinLoseTakesAMinusOneGoalAsMetAndLoadMenuNamesAnUnwonLastLevel() {
+        // 0021: goals 4, 4, -1; the -1 slot is met from the start.
         Fresh.Load("0021", 1);
         GameManager gm = GameManager.gm;
         ObjectiveManager.om.objectiveGoals[0] = 0;
