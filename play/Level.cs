@@ -47,7 +47,9 @@ public static partial class Scenes {
         CanvasSafeAreaScaler scaler = canvas.AddComponent<CanvasSafeAreaScaler>();
         prefab = true;
         scaler.safeArea = Go("Safe Area");
-        Rect(scaler.safeArea, 0, 0, Screen.width, Screen.height);
+        // Stretched over the canvas, as ApplySafeArea's anchors (y 0 to 1) expect.
+        scaler.safeArea.GetComponent<RectTransform>().anchorMin = Vector2.zero;
+        scaler.safeArea.GetComponent<RectTransform>().anchorMax = new Vector2(1, 1);
         prefab = false;
 
         Go("Star Manager").AddComponent<StarManager>();

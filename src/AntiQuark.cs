@@ -73,7 +73,7 @@ public class AntiQuark : MonoBehaviour
         {
             GetComponent<CircleCollider2D>().GetContacts(overlaps);
 
-            if (overlaps[0].tag == "Hex" && matchingColor == overlaps[0].GetComponent<Quark>().colorName)
+            if (overlaps[0] != null && overlaps[0].tag == "Hex" && matchingColor == overlaps[0].GetComponent<Quark>().colorName)
             {
                 // The parent and the hit quark are queued for the meson animation before PowerOne
                 // queues the row.

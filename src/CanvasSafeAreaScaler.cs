@@ -65,11 +65,12 @@ public class CanvasSafeAreaScaler : MonoBehaviour
         safeAreaTransform.localScale = new Vector3(yRatio, yRatio, 1);
 
  
-        // The anchors are widened symmetrically to make up the lost width. For example, a canvas
-        // 1000 wide with a 1000-wide rect at scale 0.9 gives diff 100 and ratio 1.1, so the
-        // anchors run −0.1 to 1.1.
+        // The anchors are widened symmetrically to make up the lost width, each side by half of it
+        // at the unscaled size. For example, a canvas 1000 wide with a 1000-wide rect at scale 0.9
+        // gives diff 100 and ratio about 1.056, so the anchors run about −0.056 to 1.056 and the
+        // scaled rect is 1000 wide again.
         float widthDiff = (canvas.GetComponent<RectTransform>().rect.width - (safeAreaTransform.rect.width * safeAreaTransform.localScale.x));
-        float ratio = ((canvas.GetComponent<RectTransform>().rect.width + widthDiff) / canvas.GetComponent<RectTransform>().rect.width);
+        float ratio = ((canvas.GetComponent<RectTransform>().rect.width + widthDiff / (2 * safeAreaTransform.localScale.x)) / canvas.GetComponent<RectTransform>().rect.width);
 
 
         Debug.Log("Width Difference: " + widthDiff);

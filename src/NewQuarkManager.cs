@@ -96,7 +96,8 @@ public class NewQuarkManager : MonoBehaviour
 
     public void checkQuarks()
     {
-        if (RuleManager.rm.CheckAll(toCheck[0], toCheck[1], toCheck[2]))
+        // A triple with a tile that is already queued is not queued again.
+        if (RuleManager.rm.CheckAll(toCheck[0], toCheck[1], toCheck[2]) && !toCheck.Any(quarksToEmpty.Contains))
         {
             quarksToEmpty.Add(toCheck[0]);
             quarksToEmpty.Add(toCheck[1]);
@@ -180,6 +181,8 @@ public class NewQuarkManager : MonoBehaviour
     public IEnumerator RemoveMatched()
     {
         int score = 0;
+        // Tiles queued during the wait are left for the next pass.
+        int count = quarksToEmpty.Count;
         //look for match hexes in array
         foreach (GameObject go in quarksToEmpty)
         {
@@ -199,7 +202,7 @@ public class NewQuarkManager : MonoBehaviour
 
         spotsToRefill = new List<Point>();
         //Ccollect the points before we remove - need accurate counts
-        foreach (GameObject go in quarksToEmpty)
+        foreach (GameObject go in quarksToEmpty.GetRange(0, count))
         {
             // Slots are read before Destroy. quarks is pruned so the Find calls in Fall only see
             // live tiles.
@@ -208,8 +211,8 @@ public class NewQuarkManager : MonoBehaviour
             quarks.Remove(go);
             Destroy(go);
         }
-        // Emptying the queue stops Update from starting another pass for the same tiles.
-        quarksToEmpty = new List<GameObject>();
+        // Removing this pass's tiles from the queue stops Update from starting another pass for them.
+        quarksToEmpty.RemoveRange(0, count);
         Refill();
         yield return new WaitForSeconds(0.2f);
         Fall();

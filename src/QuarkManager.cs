@@ -360,8 +360,13 @@ public class QuarkManager : MonoBehaviour {
                 }
                 break;
             case (eFlavor.top):
-                flavorCol.sprite = flavorSprites[3];
-                flavorCol.transform.rotation = Quaternion.identity;
+                if (!anti) {
+                    flavorCol.sprite = flavorSprites[3];
+                    flavorCol.transform.rotation = Quaternion.identity;
+                } else {
+                    flavorCol.sprite = antiflavorSprites[3];
+                    flavorCol.transform.rotation = Quaternion.identity;
+                }
                 break;
             case (eFlavor.bottom):
                 if (!anti) {
@@ -568,7 +573,6 @@ public class QuarkManager : MonoBehaviour {
         source.PlayOneShot(swapSFX);
         while (elapsedTime < 0.25f) {
             g1.transform.position = Vector2.Lerp(q1Location, q2Location, (elapsedTime / 0.25f));
-            elapsedTime += Time.deltaTime;
             g2.transform.position = Vector2.Lerp(q2Location, q1Location, (elapsedTime / 0.25f));
             elapsedTime += Time.deltaTime;
             yield return new WaitForEndOfFrame();

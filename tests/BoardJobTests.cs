@@ -61,10 +61,20 @@ public class BoardJobTests {
         Assert.All(shrink, a => Assert.Equal("Shrink", a.lastTrigger));
         FullBoard(Board());
 
+        // A triple clicked while another shrinks gets its own pass; clicking the shrinking one again queues nothing.
+        GameObject[] Rgb(GameObject[] not) => new[] { "red", "green", "blue" }.Select(c => m.quarks.Except(not).First(g => g.GetComponent<NewQuark>().colorName == c)).ToArray();
+        GameObject[] first = Rgb(new GameObject[0]), second = Rgb(first);
+        void Press(GameObject g) { Host.MouseDown(Game.ScreenPoint(g)); Game.Step(); Host.MouseUp(); Game.Step(); }
+        first.Concat(first).Concat(second).ToList().ForEach(Press);
+        Do("wait 3");
+        Assert.Equal(9000, GameManager.gm.score);
+        Assert.All(first.Concat(second), g => Assert.True(g == null));
+        FullBoard(Board());
+
         List<GameObject> electrons = GameObject.FindGameObjectsWithTag("electron").ToList();
         Do("send DestroyElectrons");
         Assert.InRange(electrons.Count(g => g == null), 1, electrons.Count - 1);
-        Assert.Equal(3000, GameManager.gm.score);
+        Assert.Equal(9000, GameManager.gm.score);
         FullBoard(Board());
 
         NewQuark tile = m.quarks.Select(g => g.GetComponent<NewQuark>()).First(n => n.colorName == "red");

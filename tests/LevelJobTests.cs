@@ -61,7 +61,7 @@ public class LevelJobTests {
         RectTransform safe = (RectTransform)Get<Text>("Score").transform.parent;
         Assert.Same(safe, Get<Text>("Level Number").transform.parent);
         Assert.Equal(1760f / 1920, safe.localScale.x, 4);
-        Assert.Equal(-90f / 1080, safe.anchorMin.x, 3);
+        Assert.Equal(1080f, safe.rect.width * safe.localScale.x, 1);
         Clean();
     }
 
