@@ -176,21 +176,21 @@ public class QuarkManager : MonoBehaviour {
         if (colorIndex == 99) {
             // Worked example: starting at 25 each, drawing blue leaves blue 19 and the other three
             // 27 each. The sum is still 100.
-            int baseBasecolorIndex = Random.Range(0, blueChance + greenChance + redChance + deadChance);
+            int baseColorIndex = Random.Range(0, blueChance + greenChance + redChance + deadChance);
 
-            if (baseBasecolorIndex < blueChance) {
+            if (baseColorIndex < blueChance) {
                 baseIndex = 0;
                 blueChance -= 6;
                 greenChance += 2;
                 redChance += 2;
                 deadChance += 2;
-            } else if (baseBasecolorIndex < blueChance + greenChance) {
+            } else if (baseColorIndex < blueChance + greenChance) {
                 baseIndex = 1;
                 greenChance -= 6;
                 blueChance += 2;
                 redChance += 2;
                 deadChance += 2;
-            } else if (baseBasecolorIndex < (blueChance + greenChance + redChance)) {
+            } else if (baseColorIndex < (blueChance + greenChance + redChance)) {
                 baseIndex = 2;
                 redChance -= 6;
                 greenChance += 2;
@@ -207,7 +207,7 @@ public class QuarkManager : MonoBehaviour {
             baseIndex = colorIndex;
         }
 
-        int flavorBaseIndex =- 1;
+        int flavorBaseIndex = -1;
         if (flavorIndex == 99 && (levelData.flavorEnabled)) {
             // Created on first use, sized to the level's flavour list. Two flavours start at 50
             // each and three start at 33 each.
@@ -514,20 +514,19 @@ public class QuarkManager : MonoBehaviour {
     }
 
     public int[] Neighbor(GameObject q, eNeighbor neighbor) {
-        // isOdd is true when q is even. For example, Two from (2, r) is (3, r), while from (3, r)
-        // it is (4, r - 1).
-        bool isOdd = ((q.GetComponent<Quark>().q) % 2 == 0);
+        // For example, Two from (2, r) is (3, r), while from (3, r) it is (4, r - 1).
+        bool isEven = ((q.GetComponent<Quark>().q) % 2 == 0);
         switch (neighbor) {
             case (eNeighbor.One):
                 return new int[2] { q.GetComponent<Quark>().q, q.GetComponent<Quark>().r - 1 };
             case (eNeighbor.Two):
-                if (isOdd) {
+                if (isEven) {
                     return new int[2] { q.GetComponent<Quark>().q + 1, q.GetComponent<Quark>().r };
                 } else {
                     return new int[2] { q.GetComponent<Quark>().q + 1, q.GetComponent<Quark>().r - 1 };
                 }
             case (eNeighbor.Three):
-                if (isOdd) {
+                if (isEven) {
                     return new int[2] { q.GetComponent<Quark>().q + 1, q.GetComponent<Quark>().r + 1 };
                 } else {
                     return new int[2] { q.GetComponent<Quark>().q + 1, q.GetComponent<Quark>().r };
@@ -535,14 +534,14 @@ public class QuarkManager : MonoBehaviour {
             case (eNeighbor.Four):
                 return new int[2] { q.GetComponent<Quark>().q, q.GetComponent<Quark>().r + 1 };
             case (eNeighbor.Five):
-                if (isOdd) {
+                if (isEven) {
                     return new int[2] { q.GetComponent<Quark>().q - 1, q.GetComponent<Quark>().r + 1 };
                 }
                 else {
                     return new int[2] { q.GetComponent<Quark>().q - 1, q.GetComponent<Quark>().r };
                 }
             case (eNeighbor.Six):
-                if (isOdd) {
+                if (isEven) {
                     return new int[2] { q.GetComponent<Quark>().q - 1, q.GetComponent<Quark>().r};
                 } else {
                     return new int[2] { q.GetComponent<Quark>().q - 1, q.GetComponent<Quark>().r - 1 };
@@ -778,10 +777,8 @@ public class QuarkManager : MonoBehaviour {
         }
         var spotsToFall = 1;
         var fallTime = 0.05f;
-        GameObject last = null;
         foreach (var q in quarksToFall) {
             StartCoroutine(MoveDown(q.GetComponent<Quark>(), spotsToFall, fallTime));
-            last = q;
         }
         source.PlayOneShot(clickSFX);
     }
@@ -843,7 +840,6 @@ public class QuarkManager : MonoBehaviour {
                 {
                     antiQuark = Instantiate(antiTypes[index2]);
                     antiQuark.GetComponentInChildren<AntiQuark>().antiIndex = antiCount - 1;
-                    SpriteRenderer flavorColor = antiQuark.gameObject.transform.GetChild(1).GetComponent<SpriteRenderer>();
                     // index2 is reused here, so the flavour is rolled independently of the colour.
                     index2 = Random.Range(0, levelData.flavors.Length);
 
@@ -870,7 +866,7 @@ public class QuarkManager : MonoBehaviour {
                     // A forced spawn is drawn above the board.
                     if (forceSpawn) {
                         antiQuark.GetComponent<SpriteRenderer>().sortingLayerName = "MoreFront";
-                        antiQuark.gameObject.transform.GetChild(1).GetComponent<SpriteRenderer>().sortingLayerName = "MoreMoreFront";
+                        antiQuark.transform.GetChild(1).GetComponent<SpriteRenderer>().sortingLayerName = "MoreMoreFront";
                     }
                 }
             }
