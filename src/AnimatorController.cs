@@ -89,7 +89,7 @@ public class AnimatorController : MonoBehaviour
 
             for (int i = 0; i < quarkArray.Count; i++)
             {
-                quarkArray[i].transform.position = (Vector3)(Vector2.Lerp(oldVecs[i], center, (elapsedTime / 0.15f)));
+                quarkArray[i].transform.position = Vector2.Lerp(oldVecs[i], center, (elapsedTime / 0.15f));
             }
             elapsedTime += Time.deltaTime;
             yield return new WaitForEndOfFrame();
@@ -98,7 +98,7 @@ public class AnimatorController : MonoBehaviour
         // centre.
         foreach (GameObject quark in quarkArray)
         {
-            quark.transform.position = (Vector3)center;
+            quark.transform.position = center;
         }
 
         //step two//
@@ -114,7 +114,7 @@ public class AnimatorController : MonoBehaviour
             // If the smallest q occurs once, the third point goes left of centre; otherwise it
             // goes right. For example, q values {1,2,2} give a single minimum, so x − 0.75.
             int min = rems.Min();
-            if (rems.FindAll(x => x.Equals(min)).ToList().Count == 1)
+            if (rems.FindAll(x => x.Equals(min)).Count == 1)
             {
                 vertical = false;
             }
@@ -142,7 +142,7 @@ public class AnimatorController : MonoBehaviour
 
             for (int i = 0; i < quarkArray.Count; i++)
             {
-                quarkArray[i].transform.position = (Vector3)(Vector2.Lerp(center, vecs[i], (elapsedTime / 0.2f)));
+                quarkArray[i].transform.position = Vector2.Lerp(center, vecs[i], (elapsedTime / 0.2f));
             }
             elapsedTime += Time.deltaTime;
             yield return new WaitForEndOfFrame();
@@ -167,8 +167,8 @@ public class AnimatorController : MonoBehaviour
 
             for (int i = 0; i < quarkArray.Count; i++)
             {
-                quarkArray[i].transform.position = (Vector3)(Vector2.Lerp(vecs[i], objectiveLocation, (elapsedTime / 0.25f)));
-                quarkArray[i].transform.localScale = (Vector3)(Vector2.Lerp(scaleVec1, scaleVec2, (elapsedTime / 0.25f)));
+                quarkArray[i].transform.position = Vector2.Lerp(vecs[i], objectiveLocation, (elapsedTime / 0.25f));
+                quarkArray[i].transform.localScale = Vector2.Lerp(scaleVec1, scaleVec2, (elapsedTime / 0.25f));
 
             }
             elapsedTime += Time.deltaTime;
@@ -176,8 +176,8 @@ public class AnimatorController : MonoBehaviour
         }
         foreach (GameObject go in quarkArray)
         {
-            go.transform.localPosition = (Vector3)objectiveLocation;
-            go.transform.localScale = (Vector3)scaleVec2; 
+            go.transform.localPosition = objectiveLocation;
+            go.transform.localScale = scaleVec2; 
             // Deactivating hides the object this frame, since Destroy only takes effect at the end
             // of the frame.
             go.SetActive(false);

@@ -32,7 +32,7 @@ public class AntiQuark : MonoBehaviour
         else if (colorName == eColor.antiblue) { matchingColor = eColor.blue; }
 
         // Places the parent's second child 0.95 above the parent's origin.
-        transform.parent.GetChild(1).transform.localPosition = new Vector3(0f, 0.95f, 0f);
+        transform.parent.GetChild(1).localPosition = new Vector3(0f, 0.95f, 0f);
     }
 
     // Update is called once per frame
@@ -82,7 +82,7 @@ public class AntiQuark : MonoBehaviour
                 PowerOne(overlaps);
                 GetComponent<SpriteRenderer>().enabled = false;
                 QuarkManager.qm.antiCount--;
-                System.Collections.Generic.List<GameObject> antis = new System.Collections.Generic.List<GameObject>(GameObject.FindGameObjectsWithTag("AntiHex"));
+                List<GameObject> antis = new List<GameObject>(GameObject.FindGameObjectsWithTag("AntiHex"));
                 antis.Remove(gameObject);
                 // Closes the gap in the tray. Each remaining anti whose index is neither 0 nor
                 // this one's moves 0.845 in x and drops its index by one. For example, using index
@@ -93,7 +93,7 @@ public class AntiQuark : MonoBehaviour
                     {
                         if (anti.GetComponentInChildren<AntiQuark>().antiIndex != 0 && anti.GetComponentInChildren<AntiQuark>().antiIndex != antiIndex)
                         {
-                            anti.GetComponent<DragAndDrop>().x += .845f / 1f;
+                            anti.GetComponent<DragAndDrop>().x += .845f;
                             anti.GetComponentInChildren<AntiQuark>().antiIndex--;
                             anti.GetComponent<DragAndDrop>().SetPosition();
                         }

@@ -147,7 +147,7 @@ public class MainMenuManager : MonoBehaviour {
 			}
 		}
 		// 1 is the top of the list; nextLevel 5 of 21 gives about 0.76.
-		levelScroll.verticalNormalizedPosition = 1 - ((float)nextLevel / (float)numLevels);
+		levelScroll.verticalNormalizedPosition = 1 - ((float)nextLevel / numLevels);
 	}
 
 	public void QuitGame () {
