@@ -20,7 +20,7 @@ public class TutorialLevelAnti : MonoBehaviour
     public string[] matchDialog;
 
     private bool first = true;
-    private bool firstfirst = true;
+    private bool firstSpawn = true;
     private bool firstScrolled;
 
     private int lastAntiCount;
@@ -49,11 +49,11 @@ public class TutorialLevelAnti : MonoBehaviour
             this.transform.GetChild(1).gameObject.SetActive(true);
             this.transform.GetChild(2).gameObject.SetActive(true);
 
-            // This branch runs every frame while the score holds, so firstfirst limits
+            // This branch runs every frame while the score holds, so firstSpawn limits
             // MakeAntiQuark to one call.
-            if (firstfirst){
+            if (firstSpawn){
                 QuarkManager.qm.MakeAntiQuark(true, 99);
-                firstfirst = false;
+                firstSpawn = false;
             }
 
             // No welcome line is shown in Start, so i is -1 and the first click shows
