@@ -201,7 +201,7 @@ public class NewQuarkManager : MonoBehaviour
         yield return new WaitForSeconds(1f);
 
         spotsToRefill = new List<Point>();
-        //Ccollect the points before we remove - need accurate counts
+        //Collect the points before we remove - need accurate counts
         foreach (GameObject go in quarksToEmpty.GetRange(0, count))
         {
             // Slots are read before Destroy. quarks is pruned so the Find calls in Fall only see

@@ -123,7 +123,8 @@ public class TutorialLevel3 : MonoBehaviour {
 
     /// <summary>
     /// After 0.5 s, shows children 0, 1 and 3 again, leaves child 2 hidden, pauses play and shows
-    /// the first match line. A second run, started by a second tap within the wait, stops once last is set.
+    /// the first match line. A second run, started by a second tap within the wait, stops once last
+    /// is set.
     /// </summary>
     IEnumerator StartMatchDialog() {
         yield return new WaitForSeconds(0.5f);
