@@ -245,7 +245,7 @@ public static class Game {
         return Camera.main.WorldToScreenPoint(g.transform.position);
     }
 
-    /// <summary>The screen as text: board, tray, texts, panels, buttons, other values the jobs show, and the
+    /// <summary>The screen as text: board, tray, texts, panels, buttons, other values a player follows, and the
     /// sounds, meson labels, URLs and log lines since the last screen.</summary>
     public static string Screen() {
         StringBuilder s = new StringBuilder();
@@ -311,7 +311,7 @@ public static class Game {
         Line(s, "off-grid", " ", extra);
     }
 
-    /// <summary>Values some jobs check: volumes and sliders, ArrowColor tints, scroll and level stars, star
+    /// <summary>Values beyond the board: volumes and sliders, ArrowColor tints, scroll and level stars, star
     /// thresholds, mode buttons, safe area, the Candy Board's pivots, marks and links, the New Quark Board's picks.</summary>
     static void Extras(StringBuilder s, List<GameObject> all) {
         s.AppendLine("volume: " + string.Join(" ", all.Where(g => g.GetComponent<AudioSource>() != null).Select(g => g.name + "=" + F(g.GetComponent<AudioSource>().volume))) +

@@ -302,7 +302,7 @@ public static partial class Scenes {
             g.AddComponent<CircleCollider2D>().radius = 0.43f;
             g.AddComponent<Animator>();
             g.AddComponent<NewQuark>().colorName = colors[i];
-            // The hover logger of job 20 sits on these tiles: after `click` the pointer rests on one.
+            // The hover logger sits on these tiles: after `click` the pointer rests on one.
             g.AddComponent<DestroyTest>();
             quarks[i] = g;
         }

@@ -35,7 +35,7 @@ static class RuleKit {
                 }
             }
         }
-        JobKit.FullBoard();
+        PlayKit.FullBoard();
     }
 }
 
@@ -107,7 +107,7 @@ public class BoardRuleTests {
     static void AssertBoardIs(List<(int color, int flavor, int spin)> picks, eFlavor[] flavors) {
         eColor[] colors = { eColor.blue, eColor.green, eColor.red, eColor.electron };
         for (int i = 0; i < 36; i++) {
-            Quark t = JobKit.Q(i / 6, i % 6);
+            Quark t = PlayKit.Q(i / 6, i % 6);
             Assert.Equal(colors[picks[i].color], t.colorName);
             if (t.colorName != eColor.electron) {
                 Assert.Equal(flavors[picks[i].flavor], t.flavor);
@@ -126,7 +126,7 @@ public class BoardRuleTests {
         AssertBoardIs(Weights(12, 3, false), RuleKit.Asset("0004").flavors);
         Fresh.Load("0022", 13);
         AssertBoardIs(Weights(13, 2, true), RuleKit.Asset("0022").flavors);
-        JobKit.Clean();
+        PlayKit.Clean();
     }
 
     [Fact]
@@ -150,7 +150,7 @@ public class BoardRuleTests {
         Game.Run("select " + string.Join(" ", pick.Select(g => g.GetComponent<Quark>()).Select(x => x.q + " " + x.r)));
         RuleKit.AssertFell(before, pick);
         Assert.Equal(25, GameManager.gm.moves);
-        JobKit.Clean();
+        PlayKit.Clean();
     }
 
     [Fact]
@@ -162,9 +162,9 @@ public class BoardRuleTests {
         Game.Run("select 2 3 2 4 1 5");
         RuleKit.AssertFell(before, first);
         // First call: the first new tile of column 2 (now at row 1) is red, the rest blue, none touchable.
-        Assert.Equal(eColor.red, JobKit.Q(2, 1).colorName);
-        Assert.Equal(eColor.blue, JobKit.Q(2, 0).colorName);
-        Assert.Equal(eColor.blue, JobKit.Q(1, 0).colorName);
+        Assert.Equal(eColor.red, PlayKit.Q(2, 1).colorName);
+        Assert.Equal(eColor.blue, PlayKit.Q(2, 0).colorName);
+        Assert.Equal(eColor.blue, PlayKit.Q(1, 0).colorName);
         Assert.All(new[] { (2, 0), (2, 1), (1, 0) }, c => Assert.False(Game.Tile(c.Item1, c.Item2).GetComponent<Collider2D>().enabled));
 
         before = RuleKit.Board();
@@ -172,12 +172,12 @@ public class BoardRuleTests {
         Game.Run("select 0 3 0 4 1 4");
         RuleKit.AssertFell(before, second);
         // Later calls: the first new tile of column 0 is green, the rest blue, all touchable.
-        Assert.Equal(eColor.green, JobKit.Q(0, 1).colorName);
-        Assert.Equal(eColor.blue, JobKit.Q(0, 0).colorName);
-        Assert.Equal(eColor.blue, JobKit.Q(1, 0).colorName);
+        Assert.Equal(eColor.green, PlayKit.Q(0, 1).colorName);
+        Assert.Equal(eColor.blue, PlayKit.Q(0, 0).colorName);
+        Assert.Equal(eColor.blue, PlayKit.Q(1, 0).colorName);
         Assert.All(new[] { (0, 0), (0, 1), (1, 0) }, c => Assert.True(Game.Tile(c.Item1, c.Item2).GetComponent<Collider2D>().enabled));
         Assert.Equal(6000, GameManager.gm.score);
-        JobKit.Clean();
+        PlayKit.Clean();
     }
 
     static void Check(Quark a, Quark b, Quark c) {
@@ -186,7 +186,7 @@ public class BoardRuleTests {
     }
 
     static Quark[] Triple(eFlavor f1, eFlavor f2, eFlavor f3, float s1, float s2, float s3) {
-        Quark[] t = { JobKit.Q(2, 2), JobKit.Q(2, 3), JobKit.Q(2, 4) };
+        Quark[] t = { PlayKit.Q(2, 2), PlayKit.Q(2, 3), PlayKit.Q(2, 4) };
         eColor[] colors = { eColor.red, eColor.green, eColor.blue };
         eFlavor[] flavors = { f1, f2, f3 };
         float[] spins = { s1, s2, s3 };
@@ -226,7 +226,7 @@ public class BoardRuleTests {
         Assert.Equal(3, QuarkManager.qm.quarksToEmpty.Count);
         Assert.Equal(3, QuarkManager.qm.objectiveIndex);
         Assert.Equal(25, GameManager.gm.moves);
-        JobKit.Clean();
+        PlayKit.Clean();
     }
 
     static List<(int index, float x, float y)> Tray() =>
@@ -262,7 +262,7 @@ public class BoardRuleTests {
             qm.MakeAntiQuark(true, 0);
             Assert.Equal(new[] { 0, 1, 2 }, Tray().Select(a => a.index));
             Assert.Equal(2.41f, Tray()[2].x, 3);
-            JobKit.Clean();
+            PlayKit.Clean();
         }
     }
 
@@ -282,6 +282,6 @@ public class BoardRuleTests {
             string screen = Game.Run("drag 0 " + red.q + " " + red.r);
             Assert.Contains("labels: " + label, screen.Split('\n').Select(l => l.TrimEnd('\r')));
         }
-        JobKit.Clean();
+        PlayKit.Clean();
     }
 }

@@ -41,7 +41,7 @@ public class ProgressRuleTests {
         RuleKit.Asset("0004").objectives = new List<Objectives> { Objectives.Protons, Objectives.Deltas, Objectives.DeltaMinus };
         Game.Load("0004", 1);
         Assert.Equal(2, Objective(d, d, d));
-        JobKit.Clean();
+        PlayKit.Clean();
     }
 
     [Fact]
@@ -79,7 +79,7 @@ public class ProgressRuleTests {
             Assert.Equal(sup, ObjectiveManager.om.SetObjectiveSuperscript(o));
             Assert.Equal(sub, ObjectiveManager.om.SetObjectiveSubscript(o));
         }
-        JobKit.Clean();
+        PlayKit.Clean();
     }
 
     [Fact]
@@ -131,7 +131,7 @@ public class ProgressRuleTests {
         Fresh.Load("0001", 1);
         Assert.Equal(0f, StarManager.sm.starScore3);
         Assert.Equal(0f, StarManager.sm.starScore1);
-        JobKit.Clean();
+        PlayKit.Clean();
     }
 
     [Fact]
@@ -156,7 +156,7 @@ public class ProgressRuleTests {
         Fresh.Load("0032", 1);
         GameManager.gm.LoadMenu();
         Assert.Equal("0032", MainMenuManager.fromLevel);
-        JobKit.Clean();
+        PlayKit.Clean();
     }
 
     static ScrollRect Scroll() => Object.FindObjectOfType<MainMenuManager>().levelScroll;
@@ -171,7 +171,7 @@ public class ProgressRuleTests {
         Assert.Equal(1f, Scroll().verticalNormalizedPosition, 4);
         Assert.Equal("17", Object.FindObjectOfType<LevelPreviewCanvas>().headerText.text);
         Assert.Equal("regular", MainMenuManager.fromLevel);
-        JobKit.Clean();
+        PlayKit.Clean();
     }
 
     [Fact]
@@ -187,7 +187,7 @@ public class ProgressRuleTests {
             Assert.Equal(stars, new[] { preview.star1, preview.star2, preview.star3 }.Count(s => s.activeSelf));
             Assert.True(preview.star1.activeSelf == stars >= 1 && preview.star2.activeSelf == stars >= 2);
         }
-        JobKit.Clean();
+        PlayKit.Clean();
     }
 
     [Fact]
@@ -201,6 +201,6 @@ public class ProgressRuleTests {
         Assert.Equal(3.8f, tray[0].x, 3);
         Assert.Equal(3.8f - 0.845f, tray[1].x, 3);
         Assert.All(tray, p => Assert.Equal(1.55f, p.y, 3));
-        JobKit.Clean();
+        PlayKit.Clean();
     }
 }

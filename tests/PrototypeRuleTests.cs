@@ -28,7 +28,7 @@ public class PrototypeRuleTests {
             }
         }
         Assert.Equal(6, C(2, 2).neighbors.Distinct().Count(g => g != null));
-        JobKit.Clean();
+        PlayKit.Clean();
     }
 
     [Fact]
@@ -56,7 +56,7 @@ public class PrototypeRuleTests {
         Assert.Equal("Idle", C(2, 0).GetComponent<Animator>().lastTrigger);
         Assert.All(cm.refillList, l => Assert.All(l.candies, Assert.Null));
         Assert.Equal(2000, GameManager.gm.score);
-        JobKit.Clean();
+        PlayKit.Clean();
     }
 
     static NewQuark N(int q, int r) => Game.Tile(q, r).GetComponent<NewQuark>();
@@ -83,9 +83,9 @@ public class PrototypeRuleTests {
         Assert.DoesNotContain(Game.Tile(2, 1), before.Values);
         Assert.DoesNotContain(Game.Tile(4, 0), before.Values);
         Assert.Equal(Enumerable.Range(1, 5).Select(r => before[(4, r)]), Enumerable.Range(1, 5).Select(r => Game.Tile(4, r)));
-        JobKit.FullBoard(nqm.quarks.Select(g => (g, g.GetComponent<NewQuark>().q, g.GetComponent<NewQuark>().r)).ToList());
+        PlayKit.FullBoard(nqm.quarks.Select(g => (g, g.GetComponent<NewQuark>().q, g.GetComponent<NewQuark>().r)).ToList());
 
-        JobKit.Clean();
+        PlayKit.Clean();
     }
 
     [Fact]

@@ -4,13 +4,13 @@ using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
-using static JobKit;
+using static PlayKit;
 using Object = UnityEngine.Object;
 
 /// <summary>
-/// Jobs 1-8 end to end: the main menu as play/ builds it, driven by play's commands.
+/// End to end: the main menu as play/ builds it, driven by play's commands.
 /// </summary>
-public class MenuJobTests {
+public class MenuPlayTests {
     static MainMenuManager Menu => Object.FindObjectOfType<MainMenuManager>();
 
     /// <summary>1 for each panel that shows: main menu, level select, level select 2, options, credits, tutorial.</summary>
@@ -27,7 +27,7 @@ public class MenuJobTests {
     }
 
     [Fact]
-    public void Job01_EachMenuButtonShowsItsPanelAloneWithASound() {
+    public void EachMenuButtonShowsItsPanelAloneWithASound() {
         Fresh.Load("Main Menu");
         string[] names = { "Level Select", "Level Select 2", "Options", "Credits", "Tutorial" };
         Assert.Equal("100000", Shown());
@@ -43,7 +43,7 @@ public class MenuJobTests {
     }
 
     [Fact]
-    public void Job02_BackFromALevelShowsItsPreviewOrTheCredits() {
+    public void BackFromALevelShowsItsPreviewOrTheCredits() {
         Fresh.Load("0004");
         WinAndGoBack();
         LevelPreviewCanvas preview = Object.FindObjectOfType<LevelPreviewCanvas>();
@@ -60,7 +60,7 @@ public class MenuJobTests {
     }
 
     [Fact]
-    public void Job03_OptionSlidersSaveTheVolumeAndScaleTheSources() {
+    public void OptionSlidersSaveTheVolumeAndScaleTheSources() {
         Fresh.Load("Main Menu");
         Do("button Options", "slider Music Slider 40", "slider SFX Slider 25");
         Assert.Equal((40, 25), (Saver.GetMusicVolume(), Saver.GetSfxVolume()));
@@ -76,7 +76,7 @@ public class MenuJobTests {
     }
 
     [Fact]
-    public void Job04_LevelSelectShowsSavedStarsLocksLevelsPastTheNextAndScrollsToIt() {
+    public void LevelSelectShowsSavedStarsLocksLevelsPastTheNextAndScrollsToIt() {
         Fresh.Load("Main Menu");
         Saver.SetStarsForLevel("0001", 3);
         Saver.SetStarsForLevel("0002", 1);
@@ -93,7 +93,7 @@ public class MenuJobTests {
     }
 
     [Fact]
-    public void Job05_LevelPreviewsShowTheAssetSlideInAndOutAndPlayLoadsTheLevel() {
+    public void LevelPreviewsShowTheAssetSlideInAndOutAndPlayLoadsTheLevel() {
         Fresh.Load("Main Menu");
         Saver.SetNextLevel(15);
         Saver.SetStarsForLevel("0015", 2);
@@ -122,7 +122,7 @@ public class MenuJobTests {
     }
 
     [Fact]
-    public void Job06_CreditsRiseEachFixedStepAndResetPutsThemBack() {
+    public void CreditsRiseEachFixedStepAndResetPutsThemBack() {
         Fresh.Load("Main Menu");
         Do("button Credits");
         Credits credits = Object.FindObjectOfType<Credits>();
@@ -142,7 +142,7 @@ public class MenuJobTests {
     }
 
     [Fact]
-    public void Job07_PhysicsLinkConfirmSlidesInOpensTheAddressAndSlidesOut() {
+    public void PhysicsLinkConfirmSlidesInOpensTheAddressAndSlidesOut() {
         Fresh.Load("Main Menu");
         RectTransform panel = Panel("Physics Link").GetComponent<RectTransform>();
         Do("button Physics");
@@ -154,7 +154,7 @@ public class MenuJobTests {
     }
 
     [Fact]
-    public void Job08_QuitEndsTheProgram() {
+    public void QuitEndsTheProgram() {
         Fresh.Load("Main Menu");
         Assert.False(Application.quitRequested);
         Do("button Quit");

@@ -2,14 +2,14 @@ using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 using Xunit;
-using static JobKit;
+using static PlayKit;
 
 /// <summary>
-/// Jobs 16, 17 and 20 end to end: the two prototype boards as play/ builds them.
+/// End to end: the two prototype boards as play/ builds them.
 /// </summary>
-public class BoardJobTests {
+public class BoardPlayTests {
     [Fact]
-    public void Job16_CandyBoardMarksMatchingTrianglesShiftsTheirColumnsDownAndScores() {
+    public void CandyBoardMarksMatchingTrianglesShiftsTheirColumnsDownAndScores() {
         Fresh.Load("Candy Board", 1);
         CandyManager cm = CandyManager.cm;
         Candy At(int q, int r) => cm.candyLists[q].candies[r].GetComponent<Candy>();
@@ -41,7 +41,7 @@ public class BoardJobTests {
     }
 
     [Fact]
-    public void Job17_NewQuarkBoardTakesAClickedRgbTripleAndElectronsAndCyclesColours() {
+    public void NewQuarkBoardTakesAClickedRgbTripleAndElectronsAndCyclesColours() {
         Fresh.Load("New Quark Board", 1);
         NewQuarkManager m = NewQuarkManager.qm;
         List<(GameObject, int, int)> Board() => m.quarks.Select(g => (g, g.GetComponent<NewQuark>().q, g.GetComponent<NewQuark>().r)).ToList();
@@ -85,7 +85,7 @@ public class BoardJobTests {
     }
 
     [Fact]
-    public void Job20_DestroyTestLogsEachFrameThePointerIsOverIt() {
+    public void DestroyTestLogsEachFrameThePointerIsOverIt() {
         Fresh.Load("New Quark Board", 1);
         int Logged() => Host.Log.Count(line => line == "myguy?");
         int start = Logged();

@@ -3,13 +3,13 @@ using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
-using static JobKit;
+using static PlayKit;
 using Object = UnityEngine.Object;
 
 /// <summary>
-/// Jobs 9-15 and 19 end to end: level scenes as play/ builds them, played with play's commands.
+/// End to end: level scenes as play/ builds them, played with play's commands.
 /// </summary>
-public class LevelJobTests {
+public class LevelPlayTests {
     static GameManager Gm => GameManager.gm;
 
     static string Colours(IEnumerable<Quark> tiles) => string.Concat(tiles.Select(t => t.colorName.ToString()[0]));
@@ -38,7 +38,7 @@ public class LevelJobTests {
     }
 
     [Fact]
-    public void Job09_ALevelStartsWithItsBoardStarsAndHudFittedToTheSafeArea() {
+    public void ALevelStartsWithItsBoardStarsAndHudFittedToTheSafeArea() {
         Fresh.Load("0004", 1);
         Assert.Equal("0004", QuarkManager.qm.levelData.level);
         FullBoard();
@@ -66,7 +66,7 @@ public class LevelJobTests {
     }
 
     [Fact]
-    public void Job10_ABaryonScoresCountsDownAndIsRefilledAndBadSelectionsDoNothing() {
+    public void ABaryonScoresCountsDownAndIsRefilledAndBadSelectionsDoNothing() {
         Fresh.Load("0012", 1);
         var before = Cells();
         // Red, red, green; blue, red and a green that is not a neighbour; two tiles.
@@ -95,7 +95,7 @@ public class LevelJobTests {
     }
 
     [Fact]
-    public void Job11_ThreeAlikeFlavoursWithMixedSpinsAreRefusedWithTheMeepSound() {
+    public void ThreeAlikeFlavoursWithMixedSpinsAreRefusedWithTheMeepSound() {
         Fresh.Load("0022", 1);
         Quark[] triple = { Q(2, 2), Q(2, 1), Q(1, 1) };
         Assert.All(triple, t => Assert.Equal(eFlavor.up, t.flavor));
@@ -107,7 +107,7 @@ public class LevelJobTests {
     }
 
     [Fact]
-    public void Job12_AntiQuarksDimTheBoardClearARowWithALabelOrGoBack() {
+    public void AntiQuarksDimTheBoardClearARowWithALabelOrGoBack() {
         Fresh.Load("0007", 8);
         Gm.score = 3001; // past 3000, as after a few baryons
         Do("select 1 1 0 1 1 2", "select 2 4 1 5 0 5");
@@ -156,7 +156,7 @@ public class LevelJobTests {
     }
 
     [Fact]
-    public void Job13_ModeButtonsChangeColourAndSwapTradesTwoNeighbours() {
+    public void ModeButtonsChangeColourAndSwapTradesTwoNeighbours() {
         Fresh.Load("0004", 1);
         ModeSelector ms = ModeSelector.ms;
         Color white = new Color(1, 1, 1), grey = new Color(113 / 255.0f, 113 / 255.0f, 113 / 255.0f);
@@ -175,7 +175,7 @@ public class LevelJobTests {
     }
 
     [Fact]
-    public void Job14_MetGoalsWinWithStarsAndRunningOutOfMovesLoses() {
+    public void MetGoalsWinWithStarsAndRunningOutOfMovesLoses() {
         (bool, bool) Shown() => (Panel("Win Panel").activeSelf, Panel("Lose Panel").activeSelf);
         // 0001's goals are all -1: met from the start, so its first baryon wins with 199 moves left.
         Fresh.Load("0001");
@@ -197,7 +197,7 @@ public class LevelJobTests {
     }
 
     [Fact]
-    public void Job15_TutorialsThatWaitForPlay() {
+    public void TutorialsThatWaitForPlay() {
         // 0001: the first match refills column 2 blue, blue, red, untouchable; the next one column 0 blue, blue, green.
         Fresh.Load("0001");
         Do("select 2 3 2 4 2 5");
@@ -252,7 +252,7 @@ public class LevelJobTests {
     }
 
     [Fact]
-    public void Job15_TutorialsThatOnlyTalk() {
+    public void TutorialsThatOnlyTalk() {
         // 0003: after its lines it waits until an info panel is opened and the screen touched.
         Fresh.Load("0003", 1);
         TutorialLevel3 t3 = Object.FindObjectOfType<TutorialLevel3>();
@@ -287,7 +287,7 @@ public class LevelJobTests {
     }
 
     [Fact]
-    public void Job19_FlavourSpritesTakeTheirTileOrAntiColourAndFollowChanges() {
+    public void FlavourSpritesTakeTheirTileOrAntiColourAndFollowChanges() {
         Dictionary<eColor, Color> tint = new Dictionary<eColor, Color> {
             { eColor.red, new Color(1, 0.57254905f, 0.57254905f, 1) }, { eColor.green, new Color(0.60784316f, 1, 0.6156863f, 1) },
             { eColor.blue, new Color(0.37254903f, 0.77254903f, 1, 1) }, { eColor.antired, new Color(0.45882353f, 0.9411765f, 0.8666667f, 1) },

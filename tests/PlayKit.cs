@@ -6,7 +6,7 @@ using Xunit;
 /// <summary>
 /// Small reads and commands the tests share: play's commands, objects found in the scene, the board.
 /// </summary>
-static class JobKit {
+static class PlayKit {
     /// <summary>Runs play commands; each must be carried out (the screen comes back, not a message) and no
     /// script may throw.</summary>
     public static void Do(params string[] commands) {
