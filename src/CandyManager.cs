@@ -70,7 +70,6 @@ public class CandyManager : MonoBehaviour
             }
         }
 
-        int count = 0; //track how many hexes need to be refilled
         for (int i = 0; i < 6; i++)
         {
             // Random.Range with ints excludes its upper bound, so each slot gets one of candy[0]
@@ -89,8 +88,6 @@ public class CandyManager : MonoBehaviour
 
                 //add to candy array
                 candyLists[i].candies[j] = newCandy;
-
-                count++;
             }
         }
 
