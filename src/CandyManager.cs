@@ -187,22 +187,22 @@ public class CandyManager : MonoBehaviour
         if (randomNum == 0)
         {
             newHex.colorName = "blue";
-            newSprite.color = new Color(0.29803922748565674f, 0.27058824896812439f, 1f, 1f);
+            newSprite.color = new Color(0.29803923f, 0.27058825f, 1f, 1f);
         }
         else if (randomNum == 1)
         {
             newHex.colorName = "electron";
-            newSprite.color = new Color(0f, 0.46274513006210327f, 0.0039215688593685627f, 1f);
+            newSprite.color = new Color(0f, 0.46274513f, 0.003921569f, 1f);
         }
         else if (randomNum == 2)
         {
             newHex.colorName = "green";
-            newSprite.color = new Color(0.28235295414924622f, 1f, 0.25882354378700256f, 1f);
+            newSprite.color = new Color(0.28235295f, 1f, 0.25882354f, 1f);
         }
         else
         {
             newHex.colorName = "red";
-            newSprite.color = new Color(1f, 0.16078431904315948f, 0.16078431904315948f, 1f);
+            newSprite.color = new Color(1f, 0.16078432f, 0.16078432f, 1f);
         }
         newHex.GetComponent<Animator>().SetTrigger("Idle");
     }
